@@ -64,7 +64,7 @@ public class CowCube : MonoBehaviour
         }
 
         //Check the potential next blocks
-        _boxes = Physics.OverlapSphere(transform.position + transform.forward, 0.4f);
+        _boxes = Physics.OverlapSphere(_checkPos + transform.forward, 0.4f);
         _hitWall = false;
         foreach (Collider c in _boxes)
         {
@@ -74,7 +74,8 @@ public class CowCube : MonoBehaviour
                 break;
             }
         }
-        // The partner's destination is only checked when the tile ahead of this cube is blocked.
+        // The partner's destination is only checked when the tile ahead of this cube's destination is
+        // blocked, since then Rotate won't swing it there.
         if(_hitWall)
         {
             //Check for the other cube
@@ -128,7 +129,7 @@ public class CowCube : MonoBehaviour
             Gizmos.color = Color.cyan;
             Gizmos.DrawLine(transform.position, transform.position + Vector3.up * 3);
 
-            // Draws the same 0.4 sphere that Rotate and CheckMove probe ahead.
+            // Draws the same 0.4 sphere that Rotate probes ahead.
             Gizmos.DrawWireSphere(transform.position + transform.forward, 0.4f);
         }
         
