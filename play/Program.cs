@@ -79,9 +79,9 @@ public static class Player
             $"SpeedUp {_level.Ufo.GetComponent<Animator>().GetBool("SpeedUp")}\n";
         for (int i = 0; i < 2; i++)
         {
-            Transform _sprite = _level.Cows[i].transform.GetChild(0);
-            _view += $"cow {i + 1} {_sprite.GetComponent<SpriteRenderer>().sprite.name} at {_level.Cows[i].transform.position}" +
-                $"  sprite {_sprite.localPosition} order {_sprite.GetComponent<SpriteRenderer>().sortingOrder}" +
+            SpriteRenderer _sprite = _level.Cows[i].transform.GetChild(0).GetComponent<SpriteRenderer>();
+            _view += $"cow {i + 1} {_sprite.sprite.name} at {_level.Cows[i].transform.position}" +
+                $"  sprite {_sprite.transform.localPosition} order {_sprite.sortingOrder}" +
                 $"  body {Cube(_level.Bodies[i])}  head {Cube(_level.Heads[i])}\n";
         }
         _view += $"end spots filled {string.Join(" ", _level.EndSpots.Select(_spot => _spot.CheckEndSpot()))}\n";

@@ -255,7 +255,7 @@ namespace UnityEngine
             }
         }
 
-        private static Behaviour[] Behaviours() => s_objects.ToList().SelectMany(_go => _go.m_components).OfType<Behaviour>().ToArray();
+        private static Behaviour[] Behaviours() => s_objects.SelectMany(_go => _go.m_components).OfType<Behaviour>().ToArray();
 
         private static bool Live(Behaviour _b) => _b != null && _b.enabled && _b.gameObject.activeInHierarchy;
 

@@ -63,6 +63,8 @@ namespace UnityEngine
             _hit = default;
             foreach (Collider _c in Colliders(_mask))
             {
+                Vector3 _min = _c.Min;
+                Vector3 _max = _c.Max;
                 float _near = 0;
                 float _far = _maxDistance;
                 for (int i = 0; i < 3; i++)
@@ -71,11 +73,11 @@ namespace UnityEngine
                     float _d = _ray.direction[i];
                     if (System.Math.Abs(_d) < 1e-6f)
                     {
-                        _far = (_o < _c.Min[i] || _o > _c.Max[i]) ? -1 : _far;
+                        _far = (_o < _min[i] || _o > _max[i]) ? -1 : _far;
                         continue;
                     }
-                    float _t1 = (_c.Min[i] - _o) / _d;
-                    float _t2 = (_c.Max[i] - _o) / _d;
+                    float _t1 = (_min[i] - _o) / _d;
+                    float _t2 = (_max[i] - _o) / _d;
                     _near = System.Math.Max(_near, System.Math.Min(_t1, _t2));
                     _far = System.Math.Min(_far, System.Math.Max(_t1, _t2));
                 }
@@ -90,6 +92,6 @@ namespace UnityEngine
         private static float Square(float _f) => _f * _f;
 
         private static IEnumerable<Collider> Colliders(int _mask) => Engine.s_objects.Where(_go => _go.activeInHierarchy &&
-            (_mask & (1 << _go.layer)) != 0).SelectMany(_go => _go.m_components.OfType<Collider>()).ToArray();
+            (_mask & (1 << _go.layer)) != 0).SelectMany(_go => _go.m_components.OfType<Collider>());
     }
 }
