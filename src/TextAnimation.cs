@@ -91,7 +91,7 @@ public class TextAnimation : MonoBehaviour
         // same amount shifts the glyph without bending it. Spaces are skipped.
         for(int i = 0; i < m_text.textInfo.characterCount; i++)
         {
-            if (m_text.text[i] != ' ')
+            if (m_text.textInfo.characterInfo[i].character != ' ')
             {
                 int _index = m_text.textInfo.characterInfo[i].vertexIndex;
                 Vector3 _add = Vector3.up * Mathf.Sin(Time.time * m_speed + i * m_timeOffset) * m_scalar;
@@ -113,7 +113,7 @@ public class TextAnimation : MonoBehaviour
         int _tmp = Mathf.Min(m_text.maxVisibleCharacters, m_text.textInfo.characterCount);
         for (int i = 0; i < _tmp; i++)
         {
-            if (m_text.text[i] != ' ')
+            if (m_text.textInfo.characterInfo[i].character != ' ')
             {
                 int _index = m_text.textInfo.characterInfo[i].vertexIndex;
                 float _add = Mathf.Sin(Time.time * m_speed + i * m_timeOffset) * m_scalar;

@@ -25,6 +25,7 @@ namespace TMPro
             textInfo.characterInfo = new TMP_CharacterInfo[_count];
             for (int i = 0; i < _count; i++)
             {
+                textInfo.characterInfo[i].character = text[i];
                 textInfo.characterInfo[i].vertexIndex = 4 * i;
                 _vertices[4 * i] = new Vector3(i, 0);
                 _vertices[4 * i + 1] = new Vector3(i, 1);
@@ -47,6 +48,7 @@ namespace TMPro
 
     public struct TMP_CharacterInfo
     {
+        public char character;
         public int vertexIndex;
     }
 }
