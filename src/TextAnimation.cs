@@ -110,8 +110,8 @@ public class TextAnimation : MonoBehaviour
     protected void CharacterRotate()
     {
         // Only characters within maxVisibleCharacters are turned.
-        int _tmp = Mathf.Min(m_text.maxVisibleCharacters, m_text.textInfo.characterCount);
-        for (int i = 0; i < _tmp; i++)
+        int _visibleCount = Mathf.Min(m_text.maxVisibleCharacters, m_text.textInfo.characterCount);
+        for (int i = 0; i < _visibleCount; i++)
         {
             if (m_text.textInfo.characterInfo[i].character != ' ')
             {
@@ -120,18 +120,18 @@ public class TextAnimation : MonoBehaviour
 
                 // The glyph centre is the mean of its four corners. The glyph swings about z by up
                 // to ±m_scalar degrees (20 by default).
-                Vector3 _v3 = (verts[_index] + verts[_index + 1] + 
+                Vector3 _centre = (verts[_index] + verts[_index + 1] + 
                     verts[_index + 2] + verts[_index + 3]) * 0.25f;
 
-                Quaternion originAngleAxis = Quaternion.AngleAxis(_add, Vector3.forward);
+                Quaternion _rotation = Quaternion.AngleAxis(_add, Vector3.forward);
 
-                verts[_index] = RotateAroundPoint(_v3, verts[_index], originAngleAxis);
+                verts[_index] = RotateAroundPoint(_centre, verts[_index], _rotation);
 
-                verts[_index + 1] = RotateAroundPoint(_v3, verts[_index + 1], originAngleAxis);
+                verts[_index + 1] = RotateAroundPoint(_centre, verts[_index + 1], _rotation);
 
-                verts[_index + 2] = RotateAroundPoint(_v3, verts[_index + 2], originAngleAxis);
+                verts[_index + 2] = RotateAroundPoint(_centre, verts[_index + 2], _rotation);
 
-                verts[_index + 3] = RotateAroundPoint(_v3, verts[_index + 3], originAngleAxis);
+                verts[_index + 3] = RotateAroundPoint(_centre, verts[_index + 3], _rotation);
             }
         }
     }
