@@ -115,9 +115,7 @@ public class CowCube : MonoBehaviour
         // clockwise with it.
         if (!_hitWall)
         {
-            Vector3 _v3 = transform.eulerAngles;
-            _v3 += Vector3.up * 90;
-            transform.eulerAngles = _v3;
+            transform.eulerAngles += Vector3.up * 90;
             m_linkedCow.Rotate(true);
         }
     }
