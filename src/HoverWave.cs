@@ -27,8 +27,8 @@ public class HoverWave : MonoBehaviour
     /// <summary>
     /// Lets a caller re-base the bob after moving the object.
     /// </summary>
-    public void SetLocalStart(Vector3 _v3)
+    public void SetLocalStart(Vector3 _localStart)
     {
-        m_localStart = _v3;
+        m_localStart = _localStart;
     }
 }

@@ -12,8 +12,8 @@ public class SceneChanger : MonoBehaviour
     /// <summary>
     /// Loads by name and replaces the current scene. The name must be listed in the build settings.
     /// </summary>
-    public void GotoScene(string _s)
+    public void GotoScene(string _sceneName)
     {
-        SceneManager.LoadScene(_s);
+        SceneManager.LoadScene(_sceneName);
     }
 }
