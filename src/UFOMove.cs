@@ -61,9 +61,9 @@ public class UFOMove : MonoBehaviour
         }
     }
 
-    public void SetMoveRect(Rect _r)
+    public void SetMoveRect(Rect _moveRect)
     {
-        m_moveRect = _r;
+        m_moveRect = _moveRect;
     }
 
     private IEnumerator MoveCoro(bool? _haxis, bool? _vaxis)
@@ -78,20 +78,20 @@ public class UFOMove : MonoBehaviour
         // unit along x in 3D.
         if (_haxis != null)
         {
-            float _f = (_haxis == true) ? 1 : -1;
+            float _sign = (_haxis == true) ? 1 : -1;
 
-            _endPos += new Vector3(_f, _f * 0.5f);
+            _endPos += new Vector3(_sign, _sign * 0.5f);
 
-            _ufo3dAdd += Vector3.right * _f;
+            _ufo3dAdd += Vector3.right * _sign;
         }
         else if (_vaxis != null)
         {
-            float _f = (_vaxis == true) ? 1 : -1;
+            float _sign = (_vaxis == true) ? 1 : -1;
 
             // Vertical input uses the other diagonal: up is (-1, 0.5) on screen and +z in 3D.
-            _endPos += new Vector3(-_f, _f * 0.5f);
+            _endPos += new Vector3(-_sign, _sign * 0.5f);
 
-            _ufo3dAdd += Vector3.forward * _f;
+            _ufo3dAdd += Vector3.forward * _sign;
         }
         else
         {
